@@ -86,15 +86,18 @@ public class JobTests
 	[Fact]
 	public void EStopReadbackErrorIsSetAfter250MsAndClearedByReset()
 	{
-		Main.SM2SafeModuleOk = Main.gbSInEStopPanel = true;
+		Main.SM2SafeModuleOk = Main.gbSInEStopPanel = Main.gbSInEStopExt = Main.gbSPLCReadbackEStop = true;
 		Cycle(0);
 		Assert.True(Main.gbSOuEStopOk);
 		Assert.False(Main.gbOuRelEStopOk);
-		Assert.False(Main.gbSPLCInEstopOk);
-		Main.gbSInEStopExt = Main.gbSPLCReadbackEStop = true;
+		Assert.True(Main.gbSPLCInEstopOk);
 		Cycle(50);
 		Assert.True(Main.gbOuRelEStopOk);
-		Assert.True(Main.gbSPLCInEstopOk);
+		// The external E-stop opening drops the E-stop outputs, though the panel E-stop stays closed.
+		Main.gbSInEStopExt = Main.gbSPLCReadbackEStop = false;
+		Cycle(60);
+		Assert.False(Main.gbSOuEStopOk || Main.gbOuRelEStopOk || Main.gbSPLCInEstopOk);
+		Main.gbSInEStopExt = Main.gbSPLCReadbackEStop = true;
 		Cycle(1000);
 		Assert.False(Main.gbSPLCInRdbckErrorEStop);
 

@@ -13,7 +13,7 @@ public class SafetyControllerTests
 		TextWriter standardOutput = Console.Out, standardError = Console.Error;
 		var output = new StringWriter();
 		var error = new StringWriter();
-		Console.SetIn(new StringReader("0 SM2SafeModuleOk=1 gbSInEStopPanel=1\n50\n60 gbSOuEStopOk=1\n\nx\n70 gbSInEStopExt=2\n"));
+		Console.SetIn(new StringReader("0 SM2SafeModuleOk=1 gbSInEStopPanel=1 gbSInEStopExt=1\n50\n60 gbSOuEStopOk=1\n\nx\n70 gbSInEStopExt=2\n"));
 		Console.SetOut(output);
 		Console.SetError(error);
 		try

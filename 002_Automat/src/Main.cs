@@ -106,7 +106,7 @@ namespace _Automat
 			
 			/* Release of E-Stop */
 			ReleaseDelayed_ESTOP.bSInHwOk = SM2SafeModuleOk;
-			ReleaseDelayed_ESTOP.bSInSafeCtrl = gbSInEStopPanel;
+			ReleaseDelayed_ESTOP.bSInSafeCtrl = gbSInEStopExt & gbSInEStopPanel;
 			// Machine-on is fixed to true, so the E-stop release does not depend on the standard
 			// controller's gbSPLCMachineOn.
 			ReleaseDelayed_ESTOP.bInMachineOn = __CONST_BOOL_1;
