@@ -32,9 +32,8 @@ public class ReleaseDelayed
     {
         // All three inputs must be true. The safe output takes this at once, while the release
         // waits for the timer.
-        bool andTmp_0 = bSInSafeCtrl & bSInHwOk & bInMachineOn;
-        bSOuSafeOut = andTmp_0;
-        TONDelay.IN = andTmp_0;
+        bSOuSafeOut = bSInSafeCtrl & bSInHwOk & bInMachineOn;
+        TONDelay.IN = bSOuSafeOut;
         TONDelay.PT = __CONST_TIME_50;
         // Set IN and PT before this call, or the timer works on the previous cycle's values.
         TONDelay.__TON();

@@ -1,5 +1,3 @@
-using _Automat;
-
 namespace _Automat
 {
 	public class Main
@@ -115,16 +113,14 @@ namespace _Automat
 			gbOuRelEStopOk = ReleaseDelayed_ESTOP.bOuRelease;
 			
 			/* Monitoring for E-Stop */
-			bool bFbInAux = gbSPLCReadbackEStop;
-			
 			SF_EDM_ESTOP.Activate = __CONST_BOOL_1;
 			// The EDM compares the readback with the release block's safe output and passes the
 			// result on as S_EDM_Out. A mismatch that lasts longer than MonitoringTime sets Error.
 			SF_EDM_ESTOP.S_OutControl = ReleaseDelayed_ESTOP.bSOuSafeOut;
 			// The single readback feeds both EDM channels, so the two channels always agree and
 			// only the readback itself against S_OutControl is checked.
-			SF_EDM_ESTOP.S_EDM1 = bFbInAux;
-			SF_EDM_ESTOP.S_EDM2 = bFbInAux;
+			SF_EDM_ESTOP.S_EDM1 = gbSPLCReadbackEStop;
+			SF_EDM_ESTOP.S_EDM2 = gbSPLCReadbackEStop;
 			SF_EDM_ESTOP.MonitoringTime = __CONST_TIME_250;
 			// Reset is fixed at start, so no acknowledgement is needed after power-up. A readback
 			// error is cleared only by gbSPLCResetReadbackError.
@@ -168,7 +164,6 @@ namespace _Automat
 			#region SafetySeperationRelease
 			
 			/* SafetySeperationRelease */
-			bool bButtonActiveStateIn;
 			bool bSafetySeperation_Ok;
 			
 			// This reads the field written above, so it must stay after the E-stop region or it
@@ -184,12 +179,10 @@ namespace _Automat
 			gbOuRelSafetySeperation = ReleaseDelayed_SafetySep.bOuRelease;
 			
 			/* Monitoring for Safety-Seperation */
-			bButtonActiveStateIn = gbSPLCReadbackSafetySep1;
-			
 			SF_EDM_Seperation.Activate = __CONST_BOOL_1;
 			SF_EDM_Seperation.S_OutControl = ReleaseDelayed_SafetySep.bSOuSafeOut;
-			SF_EDM_Seperation.S_EDM1 = bButtonActiveStateIn;
-			SF_EDM_Seperation.S_EDM2 = bButtonActiveStateIn;
+			SF_EDM_Seperation.S_EDM1 = gbSPLCReadbackSafetySep1;
+			SF_EDM_Seperation.S_EDM2 = gbSPLCReadbackSafetySep1;
 			SF_EDM_Seperation.MonitoringTime = __CONST_TIME_400;
 			SF_EDM_Seperation.S_StartReset = __CONST_SAFEBOOL_1;
 			SF_EDM_Seperation.Reset = gbSPLCResetReadbackError;
@@ -233,13 +226,10 @@ namespace _Automat
 			
 			gbOuRelSafetyScrewdriver = ReleaseDelayed_SafetyScrDrv.bOuRelease;
 			/* Monitoring for Safety Screwdriver */
-			bool bScrewdriverActiveStateIn;
-			bScrewdriverActiveStateIn = gbSPLCReadbackSafetyScrDrv1;
-	
 			SF_EDM_Screwdriver.Activate = __CONST_BOOL_1;
 			SF_EDM_Screwdriver.S_OutControl = ReleaseDelayed_SafetyScrDrv.bSOuSafeOut;
-			SF_EDM_Screwdriver.S_EDM1 = bScrewdriverActiveStateIn;
-			SF_EDM_Screwdriver.S_EDM2 = bScrewdriverActiveStateIn;
+			SF_EDM_Screwdriver.S_EDM1 = gbSPLCReadbackSafetyScrDrv1;
+			SF_EDM_Screwdriver.S_EDM2 = gbSPLCReadbackSafetyScrDrv1;
 			SF_EDM_Screwdriver.MonitoringTime = __CONST_TIME_400;
 			SF_EDM_Screwdriver.S_StartReset = __CONST_SAFEBOOL_1;
 			SF_EDM_Screwdriver.Reset = gbSPLCResetReadbackError;
