@@ -2,7 +2,7 @@ using _Automat;
 using Xunit;
 
 // Each test loads a fresh Main, which also sets every input and output of Main false.
-public class JobTests
+public class AutomatTests
 {
 	private readonly Main program = (Main)SafetyController.Load(typeof(Main));
 
